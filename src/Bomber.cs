@@ -379,7 +379,7 @@ public class Bomber : MonoBehaviour {
 
         if (p != null)
         {
-            if (p.type == PickupType.BoostAndMine) {
+            if (p.type == PickupType.ProxBomb) {
                 roundInfo.RegisterTutorialEvent(TutorialPhase.PickUpBomb);
 
                 roundInfo.TimesTilProxBombPickup.Add(Time.realtimeSinceStartup - p.spawnTime);
@@ -419,7 +419,7 @@ public class Bomber : MonoBehaviour {
 	
 	public void DropOff(Vector3 direction)
 	{
-		if(myPickup == PickupType.BoostAndMine)
+		if(myPickup == PickupType.ProxBomb)
 		{
             
 

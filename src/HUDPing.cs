@@ -32,7 +32,10 @@ public class HUDPing : MonoBehaviour
 	{
 		for(;;)
 		{
-			// Clears the sums every frequency seconds, so they only cover the current window.
+			// Shows the mean frame time of the window just ended, then clears the sums every
+			// frequency seconds, so they only cover the current window.
+			if (frames > 0)
+				sFPS = (1000f * frames / accum).ToString("F" + nbDecimal);
 			accum =0;
 			frames = 0;
 

@@ -26,9 +26,9 @@ public class HudSlot : MonoBehaviour {
         BoostSprite.color = new Color(1f, 1f, 1f, 0);
         BlastSprite.color = new Color(1f, 1f, 1f, 0);
 
-        // Mine lights ProxSprite and Bullet lights BlastSprite. Any other type leaves all three
+        // ProxBomb lights ProxSprite and Bullet lights BlastSprite. Any other type leaves all three
         // hidden.
-        if(type == PickupType.Mine)
+        if(type == PickupType.ProxBomb)
         {
             ProxSprite.color = Color.white;
         }

@@ -81,6 +81,7 @@ public class MainMenu : MonoBehaviour, OuyaSDK.IPurchaseListener
 		                                                       "time", 1, "ignoretimescale", true ) );
 		iTween.MoveTo( selectionHighlight, iTween.Hash( "y", currentMenu[selectedItem].transform.position.y, 
 		                                               "time", 0.2F, "easetype", iTween.EaseType.easeOutSine, "ignoretimescale", true ) );
+		currentPhase = MenuPhase.MainMenu;
 		// The scoreboard is parked at this position with a zero-time move until an end-game menu
 		// fades it in.
 		iTween.MoveTo( Scoreboard, new Vector3( 1260, 540, -9 ), 0 ); 

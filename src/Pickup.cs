@@ -48,7 +48,7 @@ public class Pickup : MonoBehaviour
 
         // All six sprites are visible by default; each type hides the other two pairs by setting
         // alpha to zero. A type not listed here shows all of them.
-        if (type == PickupType.ProximityMine)
+        if (type == PickupType.ProxBomb)
         {
             boostSprite.color = new Color(1, 1, 1, 0);
             blastSprite.color = new Color(1, 1, 1, 0);

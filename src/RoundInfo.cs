@@ -400,11 +400,15 @@ public class RoundInfo : MonoBehaviour, OuyaSDK.IMenuButtonUpListener
 								PlayerPrefs.Save();
 							}
 							metricsLogged = true;
-							// LogMetrics is not called here; the "DoNothing" argument is passed to
-							// the menu as a callback name.
+							LogMetrics();
+							// The "DoNothing" argument is passed to the menu as a callback name.
 							mainMenu.ChangeMenuPhase(MenuPhase.EndGameMenu, "DoNothing");
 						}
 						if (sceneManager.isTutorial) {
+							if (!metricsLogged) {
+								metricsLogged = true;
+								LogMetrics();
+							}
 							mainMenu.ChangeMenuPhase(MenuPhase.MainMenu, "DoNothing");
 						}
 					}
@@ -598,7 +602,7 @@ public class RoundInfo : MonoBehaviour, OuyaSDK.IMenuButtonUpListener
 	}
 	
 	/// <summary>
-	/// This only sends data when called; Update does not call it. In the tutorial it records just
+	/// Update calls it once at the end of each round, the tutorial's included. In the tutorial it records just
 	/// the first completion and the time taken. Otherwise it sends score and item data under
 	/// levelName.
 	/// </summary>
@@ -688,9 +692,8 @@ public class RoundInfo : MonoBehaviour, OuyaSDK.IMenuButtonUpListener
 			}
 			sceneManager.gamesPlayedSinceStartup++;
 			GA.API.Design.NewEvent("GamesPlayedSinceStartup",sceneManager.gamesPlayedSinceStartup);
-			// The first-win flags are set whenever the game was against the AI, whatever the final
-			// score.
-			if (sceneManager.AIgame) {
+			// The first-win flags are set only when player 1 won the game against the AI.
+			if (sceneManager.AIgame && player1score > player2score) {
 				if (sceneManager.preferredAILevel == 1 && sceneManager.beatEasyAI == 0) {
 					sceneManager.beatEasyAI = 1;
 					PlayerPrefs.SetInt("BeatEasyAI",1);
@@ -937,7 +940,7 @@ public class RoundInfo : MonoBehaviour, OuyaSDK.IMenuButtonUpListener
                         {
                             tutorialText.text = "Press Space to explode.";
                         }
-                        else if (sceneManager.inputStyle == InputScheme.XboxOneStyle)
+                        else if (sceneManager.inputStyle == InputScheme.Xbox360Style)
                         {
                             tutorialText.text = "Press A to explode.";
                         }
