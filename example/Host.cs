@@ -1,7 +1,7 @@
 // The host's part at run time: it reports what the game does (scene loads, logs, analytics events,
 // sounds) and turns typed commands into frames and input. No game rule lives here.
 //   wait N                  run N frames of 1/60 s
-//   press|hold|release KEY  Space (Fire1), Enter or Shift (Fire2), Back, Escape, Up, Down, Left, Right
+//   press|hold|release KEY  (a press: one frame down, one up) Space (Fire1), Enter or Shift (Fire2), Back, Escape, Up, Down, Left, Right
 //   padN plug|unplug        plug pad 1 or 2 in or out
 //   padN press|hold|release BUTTON   O, A, LB, RB, DU, DD, START
 //   padN axis AXIS VALUE    LX, LY, RX, RY (-1..1, up is positive), LT, RT (0..1)
@@ -83,6 +83,8 @@ public class Host
 			else
 				Input.Release(key);
 		}
+		if (verb == "press")
+			Wait(1);
 	}
 
 	void Pad(OuyaPlayer player, string[] words)
@@ -101,6 +103,8 @@ public class Host
 				Wait(1);
 			if (verb != "hold")
 				OuyaInput.Release(button, player);
+			if (verb == "press")
+				Wait(1);
 		}
 	}
 

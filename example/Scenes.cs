@@ -108,6 +108,8 @@ public static class Scenes
 		GameObject fade = Child(camera, "FadeQuad");
 		fade.AddComponent<Renderer>();
 		sceneManager.fadeOutQuad = fade.AddComponent<Quad>();
+		// The scene's setting until a saved one is read: the safe zone is on, as the saved default says.
+		sceneManager.safeZoneEnabled = true;
 	}
 
 	static void Playing()
