@@ -121,7 +121,7 @@ public static class Scenes
 		explosion.AddComponent<Explosion>();
 
 		GameObject bullet = EngineHost.NewPrefab("Bullet");
-		Body(bullet, 0, false);
+		Body(bullet, 0, false).mass = 4;
 		Sphere(bullet, 8, true);
 		bullet.AddComponent<Bullet>();
 

@@ -63,6 +63,9 @@ public class OuyaSDK
 	static bool storePays;
 	static readonly List<Receipt> owned = new List<Receipt>();
 
+	/// <summary>Forgets every listener, as a new start of the engine does.</summary>
+	internal static void ForgetListeners() { listeners.Clear(); }
+
 	/// <summary>Forgets every listener and whatever a test said.</summary>
 	public static void Reset()
 	{
