@@ -47,6 +47,8 @@ public class MenuTests : Play
 
 		Run("press Up\npress Space\nwait 60");
 		Assert.Contains("> Safe zone on/off", Screen());
+		Run("press Escape");
+		Assert.True(host.Quit);
 	}
 
 	[Fact]
