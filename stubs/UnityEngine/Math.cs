@@ -81,8 +81,6 @@ namespace UnityEngine
 			return Axis(Vector3.up, e.y) * Axis(Vector3.right, e.x) * Axis(Vector3.forward, e.z);
 		}
 
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-
 		static Quaternion Axis(Vector3 axis, float degrees)
 		{
 			double h = degrees * Mathf.Deg2Rad / 2;
@@ -248,8 +246,6 @@ namespace UnityEngine
 
 		/// <summary>A whole number from min up to, but not including, max.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
-
-		public static float Range(float min, float max) { return min + value * (max - min); }
 
 		public static Vector2 insideUnitCircle
 		{
