@@ -109,7 +109,8 @@ public class iTween : MonoBehaviour
 				toVector = (Vector3)args["scale"];
 				break;
 			case "color":
-				fromColor = TintedMaterials().Length > 0 ? TintedMaterials()[0].GetColor(ColorName) : Color.white;
+				Material[] tinted = TintedMaterials();
+				fromColor = tinted.Length > 0 ? tinted[0].GetColor(ColorName) : Color.white;
 				toColor = args.ContainsKey("color") ? (Color)args["color"] : fromColor;
 				if (args.ContainsKey("alpha"))
 					toColor.a = Convert.ToSingle(args["alpha"]);
