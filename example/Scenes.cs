@@ -313,14 +313,18 @@ public static class Scenes
 		return goal;
 	}
 
-	/// <summary>A list of labelled entries, each naming the scene it opens, from the top down.</summary>
-	static List<MenuSelection> Entries(GameObject parent, string[] labels, params string[] destinations)
+	/// <summary>
+	/// A list of labelled entries, each naming the scene it opens, from the top down; the entry the
+	/// cursor starts on is lit, the others dim.
+	/// </summary>
+	static List<MenuSelection> Entries(GameObject parent, string[] labels, int lit, params string[] destinations)
 	{
 		List<MenuSelection> entries = new List<MenuSelection>();
 		for (int i = 0; i < destinations.Length; i++)
 		{
 			MenuSelection entry = Root(labels[i], 960, 700 - 120 * i).AddComponent<MenuSelection>();
 			entry.destination = destinations[i];
+			Tint(entry.gameObject, i == lit ? new Color(.5f, .5f, .5f, .5f) : new Color(.39f, .39f, .39f, .5f));
 			tk2dTextMesh text = entry.gameObject.AddComponent<tk2dTextMesh>();
 			text.text = labels[i] + " (" + destinations[i] + ")";
 			text.Commit();
@@ -332,20 +336,20 @@ public static class Scenes
 	static void Menu()
 	{
 		Selector selector = Root("Selector", 760, 700).AddComponent<Selector>();
-		selector.menuItems = Entries(selector.gameObject, new[] { "Multiplayer", "vs AI", "Tutorial", "About" }, "matchmode", "ailevel", "howtoplay", "about");
+		selector.menuItems = Entries(selector.gameObject, new[] { "Multiplayer", "vs AI", "Tutorial", "About" }, 0, "matchmode", "ailevel", "howtoplay", "about");
 		selector.background = Root("Background");
 	}
 
 	static void MatchMode()
 	{
 		MultiModeSelector selector = Root("MatchModeSelector", 760, 700).AddComponent<MultiModeSelector>();
-		selector.menuItems = Entries(selector.gameObject, new[] { "Single game", "Best of five" }, "playing", "playing");
+		selector.menuItems = Entries(selector.gameObject, new[] { "Single game", "Best of five" }, 0, "playing", "playing");
 	}
 
 	static void AILevel()
 	{
 		AISelector selector = Root("AILevelSelector", 760, 700).AddComponent<AISelector>();
-		selector.menuItems = Entries(selector.gameObject, new[] { "Choose a level", "Easy", "Medium", "Hard" }, "playing", "playing", "playing", "playing");
+		selector.menuItems = Entries(selector.gameObject, new[] { "Choose a level", "Easy", "Medium", "Hard" }, 1, "playing", "playing", "playing", "playing");
 	}
 
 	static void HowToPlay()

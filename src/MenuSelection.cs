@@ -20,9 +20,13 @@ public class MenuSelection : MonoBehaviour {
 
 	public void Highlight()
 	{
+		iTween.ColorTo( gameObject, iTween.Hash( "namedcolorvalue", "_TintColor", "color", new Color( .5F, .5F, .5F, .5F ),
+		                                        "time", 0.1f, "ignoretimescale", true ) );
 	}
 
 	public void Lowlight()
 	{
+		iTween.ColorTo( gameObject, iTween.Hash( "namedcolorvalue", "_TintColor", "color", new Color( .39F, .39F, .39F, .5F ),
+		                                        "time", 0.1f, "ignoretimescale", true ) );
 	}
 }

@@ -31,9 +31,9 @@ public class SceneManager : MonoBehaviour, OuyaSDK.IMenuAppearingListener, OuyaS
 	
 	public int firstToNum = 1;
 	
-	public int beatEasyAI = 1;
-	public int beatMediumAI = 1;
-	public int beatHardAI = 1;
+	public int beatEasyAI = 0;
+	public int beatMediumAI = 0;
+	public int beatHardAI = 0;
 	
 	private bool downListening = true; 
 	private bool upListening = true; 

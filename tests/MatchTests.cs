@@ -197,7 +197,6 @@ public class MatchTests : Play
 	[Fact]
 	public void FirstWinsAreRecordedOnlyOnAWin()
 	{
-		Saved(("BeatEasyAI", 0));
 		Start();
 		Choose(1);
 		Choose(0);

@@ -19,7 +19,10 @@ public class SceneTests : Play
 	public void MenuEntriesOpenTheirScenesAndTheTutorialEntrySetsTheFlag()
 	{
 		Start("menu");
-		Run("press Down\npress Down\npress Down\npress Down\npress Up\nwait 30\npress Space\nwait 60");
+		Run("press Down\npress Down\npress Down\npress Down\npress Up\nwait 30");
+		Assert.Equal(new Color(.5f, .5f, .5f, .5f).ToString(), Find<Renderer>("Tutorial").material.GetColor("_TintColor").ToString());
+		Assert.Equal(new Color(.39f, .39f, .39f, .5f).ToString(), Find<Renderer>("About").material.GetColor("_TintColor").ToString());
+		Run("press Space\nwait 60");
 		Assert.True(Manager.isTutorial);
 		Assert.Contains("scene: howtoplay", Output());
 
