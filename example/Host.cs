@@ -6,7 +6,7 @@
 //   padN press|hold|release BUTTON   O, A, LB, RB, DU, DD, START
 //   padN axis AXIS VALUE    LX, LY, RX, RY (-1..1, up is positive), LT, RT (0..1)
 //   console menu|pause|resume   the console's menu button and its pause and resume events
-//   show                    texts on screen, GUI labels, bombers, balls, pickups and mines
+//   show                    the camera's size, texts on screen, GUI labels, bombers, balls, pickups and mines
 using System;
 using System.Linq;
 using UnityEngine;
@@ -19,8 +19,8 @@ public class Host
 
 	public void Start(string scene)
 	{
-		Scenes.Start(scene);
 		EngineHost.SoundPlayed = source => EngineHost.Print("sound: " + source.name + (source.clip != null ? " (" + source.clip.name + ")" : ""));
+		Scenes.Start(scene);
 	}
 
 	public void Wait(int frames)
@@ -42,7 +42,13 @@ public class Host
 		if (words.Length == 0 || words[0].StartsWith("#"))
 			return;
 		string verb = words[0].ToLowerInvariant();
-		if (verb == "wait")
+		string second = words.Length > 1 ? words[1].ToLowerInvariant() : "";
+		// The words each command needs, its own included.
+		int needed = verb == "wait" || verb == "show" ? 1 : !verb.StartsWith("pad") ? 2 : second == "axis" ? 4 : second == "plug" || second == "unplug" ? 2 : 3;
+		bool known = verb == "wait" || verb == "show" || verb == "console" || verb == "pad1" || verb == "pad2" || verb == "press" || verb == "hold" || verb == "release";
+		if (!known || words.Length < needed)
+			EngineHost.Print((known ? "a word is missing: " : "no such command: ") + line.Trim());
+		else if (verb == "wait")
 			Wait(words.Length > 1 ? int.Parse(words[1]) : 1);
 		else if (verb == "show")
 			Show();
@@ -119,18 +125,24 @@ public class Host
 	}
 
 	/// <summary>
-	/// Prints the visible texts (a faded-out one is not; "&gt;" marks the entry level with the
-	/// menu's highlight or cursor), the GUI labels, and where the bombers, balls, pickups and mines are.
+	/// Prints the camera's size, the visible texts (a faded-out, shrunk or off-screen one is not;
+	/// "&gt;" marks the entry level with the menu's highlight or cursor), the GUI labels, and where
+	/// the bombers (with their colours), balls, pickups and mines are.
 	/// </summary>
 	public void Show()
 	{
 		float[] cursors = EngineHost.ActiveObjects()
 			.Where(g => g.name == "SelectionHighlight" || g.GetComponent<Selector>() != null || g.GetComponent<MultiModeSelector>() != null || g.GetComponent<AISelector>() != null)
 			.Select(g => g.transform.position.y).ToArray();
+		tk2dCamera camera = Scenes.Find<tk2dCamera>("Camera");
+		Vector3 corner = camera.transform.position;
+		EngineHost.Print("  camera: " + camera.nativeResolutionWidth + "x" + camera.nativeResolutionHeight);
 		foreach (GameObject g in EngineHost.ActiveObjects())
 		{
 			tk2dTextMesh text = g.GetComponent<tk2dTextMesh>();
-			if (text == null || text.committedText == "")
+			Vector3 at = g.transform.position, scale = g.transform.localScale;
+			if (text == null || text.committedText == "" || scale.x == 0 || scale.y == 0 || at.x < corner.x || at.y < corner.y ||
+				at.x > corner.x + camera.nativeResolutionWidth || at.y > corner.y + camera.nativeResolutionHeight)
 				continue;
 			Renderer renderer = g.GetComponent<Renderer>();
 			if (renderer != null && renderer.material.GetColor("_TintColor").a <= 0.01f)
@@ -145,7 +157,7 @@ public class Host
 			Pickup pickup = g.GetComponent<Pickup>();
 			Bomber bomber = g.GetComponent<Bomber>();
 			string detail = pickup != null ? " " + pickup.type : bomber == null ? "" :
-				(bomber.myPickup != PickupType.Empty ? " holding " + bomber.myPickup : "") + (bomber.grabbingball ? " with the ball" : "");
+				" colour " + bomber.color + (bomber.myPickup != PickupType.Empty ? " holding " + bomber.myPickup : "") + (bomber.grabbingball ? " with the ball" : "");
 			EngineHost.Print("  " + g.name + " at " + g.transform.position + detail);
 		}
 	}

@@ -148,7 +148,7 @@ public static class Scenes
 		// The round, its texts and the field.
 		RoundInfo round = Root("RoundInfo").AddComponent<RoundInfo>();
 		foreach (string text in new[] { "Score1", "Score2", "Timer", "Countdown", "TutorialText" })
-			Sprite<tk2dTextMesh>(round.gameObject, text);
+			Tint(Sprite<tk2dTextMesh>(round.gameObject, text).gameObject, Color.white);
 		round.pickupPrefab = pickup;
 		round.ballPrefab = ballPrefab;
 

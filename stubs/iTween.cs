@@ -2,7 +2,9 @@
 // calls. Each tween is a component on the tweened object that advances every frame (unscaled with
 // "ignoretimescale"), eases from the values it finds when it starts to its targets, and on
 // completion sends "oncomplete" to "oncompletetarget" (the tweened object by default). Keys are
-// read without regard to case. A new tween of the same kind on an object replaces the running one.
+// read without regard to case. A new tween of the same kind on an object replaces the running one,
+// unless its arguments are the same as the running one's: then it is dropped and the running one
+// goes on, as the game repeats some tweens every frame.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -62,8 +64,12 @@ public class iTween : MonoBehaviour
 	static void Launch(GameObject target, string kind, Hashtable args)
 	{
 		foreach (iTween running in target.GetComponents<iTween>())
-			if (running.kind == kind)
+			if (running.kind == kind && !running.finished)
+			{
+				if (SameArguments(running.args, args))
+					return;
 				running.Stop();
+			}
 
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
@@ -77,6 +83,16 @@ public class iTween : MonoBehaviour
 		}
 		if (tween.delay <= 0 && tween.duration <= 0)
 			tween.Advance(0);
+	}
+
+	static bool SameArguments(Hashtable a, Hashtable b)
+	{
+		if (a.Count != b.Count)
+			return false;
+		foreach (DictionaryEntry entry in a)
+			if (!b.ContainsKey(entry.Key) || !Equals(entry.Value, b[entry.Key]))
+				return false;
+		return true;
 	}
 
 	static float Number(Hashtable args, string key, float fallback)

@@ -31,6 +31,7 @@ public class MatchTests : Play
 		string screen = Screen();
 		Assert.Contains("> Rematch", screen);
 		Assert.Contains("Headline: Player 1 Wins!", screen);
+		Assert.DoesNotContain("Countdown:", screen);
 	}
 
 	[Fact]
@@ -245,7 +246,9 @@ public class MatchTests : Play
 		Run("wait 200");
 		Assert.Contains("analytics: Plays:Tutorial:BeforeAllElse", Output());
 		Assert.Contains("TutorialPlayed\t1", Prefs);
-		Assert.Contains("> Multiplayer", Settled());
+		string menu = Settled();
+		Assert.Contains("> Multiplayer", menu);
+		Assert.DoesNotContain("That's all", menu);
 	}
 
 	[Fact]

@@ -19,6 +19,10 @@ public class MenuTests : Play
 		Assert.Equal(1920, Manager.camera.nativeResolutionWidth);
 		Assert.Contains("> Multiplayer", Screen());
 
+		Run("shwo\npress");
+		string said = Output();
+		Assert.Contains("no such command: shwo", said);
+		Assert.Contains("a word is missing: press", said);
 		Vector3 before = Round.player1.transform.position;
 		Run("wait 30");
 		Assert.NotEqual(before, Round.player1.transform.position);
@@ -112,7 +116,9 @@ public class MenuTests : Play
 
 		FinishRound();
 		Run("press Down\npress Space\nwait 60");
-		Assert.Contains("> Multiplayer", Screen());
+		string screen = Screen();
+		Assert.Contains("> Multiplayer", screen);
+		Assert.DoesNotContain("Timer:", screen);
 	}
 
 	[Fact]
@@ -146,11 +152,10 @@ public class MenuTests : Play
 		Choose(3);
 		Choose(3);
 		Run("wait 60");
-		Assert.Equal(Shade(new Color32(220, 220, 0, 255)), Shade(Round.player1.color));
+		Assert.Contains("colour " + Shade(new Color32(220, 220, 0, 255)), Screen());
 		Choose(3);
 		Choose(0);
-		Assert.Equal(1920, Manager.camera.nativeResolutionWidth);
-		Assert.Equal(1080, Manager.camera.nativeResolutionHeight);
+		Assert.Contains("camera: 1920x1080", Screen());
 
 		Start();
 		Assert.Equal(Shade(new Color32(183, 83, 255, 255)), Shade(Round.player2.color));
