@@ -43,11 +43,16 @@ public class Host
 			return;
 		string verb = words[0].ToLowerInvariant();
 		string second = words.Length > 1 ? words[1].ToLowerInvariant() : "";
-		// The words each command needs, its own included.
-		int needed = verb == "wait" || verb == "show" ? 1 : !verb.StartsWith("pad") ? 2 : second == "axis" ? 4 : second == "plug" || second == "unplug" ? 2 : 3;
-		bool known = verb == "wait" || verb == "show" || verb == "console" || verb == "pad1" || verb == "pad2" || verb == "press" || verb == "hold" || verb == "release";
-		if (!known || words.Length < needed)
-			EngineHost.Print((known ? "a word is missing: " : "no such command: ") + line.Trim());
+		// The words each command needs, its own included; none for a command that is not known.
+		int needed = verb switch
+		{
+			"wait" or "show" => 1,
+			"console" or "press" or "hold" or "release" => 2,
+			"pad1" or "pad2" => second == "axis" ? 4 : second == "plug" || second == "unplug" ? 2 : 3,
+			_ => 0
+		};
+		if (words.Length < needed || needed == 0)
+			EngineHost.Print((needed > 0 ? "a word is missing: " : "no such command: ") + line.Trim());
 		else if (verb == "wait")
 			Wait(words.Length > 1 ? int.Parse(words[1]) : 1);
 		else if (verb == "show")
