@@ -128,9 +128,9 @@ public class AI : MonoBehaviour
                     float distFromMe = Vector3.Distance(gameObject.transform.position, bomber.ball.transform.position);
                     float distFromEnemy = Vector3.Distance(bomber.enemy.transform.position, bomber.ball.transform.position);
 
-                    // Chase when the ball is near, when holding a non-mine pickup, or, on level 3,
-                    // when the enemy has the ball and it is nearer our goal than we are.
-                    if (distFromMe < ballCloseToGoalDistance || distFromMe < ballCloseToMeDistance || (hasFullPickups() && !hasProxBomb()) || (isEnemyMoreClosestToBall && level == 3 && Vector3.Distance(bomber.ball.transform.position, myGoalPos) < Vector3.Distance(gameObject.transform.position, myGoalPos))) {
+                    // Chase when the ball is near us or our goal, when holding a non-mine pickup,
+                    // or, on level 3, when the enemy has the ball and it is nearer our goal than we are.
+                    if (Vector3.Distance(bomber.ball.transform.position, myGoalPos) < ballCloseToGoalDistance || distFromMe < ballCloseToMeDistance || (hasFullPickups() && !hasProxBomb()) || (isEnemyMoreClosestToBall && level == 3 && Vector3.Distance(bomber.ball.transform.position, myGoalPos) < Vector3.Distance(gameObject.transform.position, myGoalPos))) {
                         //CHASE DOWN BALL
                         Ball ball = bomber.ball.GetComponent<Ball>();
                         // No ball on the field yet: wait near the centre, with level 3 grabbing
@@ -302,7 +302,7 @@ public class AI : MonoBehaviour
         int countMines = 0;
         foreach (GameObject mine in mines) {
             if (Vector3.Distance(mine.transform.position, myGoalPos) < 300) {
-                if (Mathf.DeltaAngle(mine.transform.rotation.eulerAngles.z, 90) < 90) {
+                if (Mathf.Abs(Mathf.DeltaAngle(mine.transform.rotation.eulerAngles.z, 90)) < 90) {
                     countMines++;
                     if (countMines > 2) {
                         return true;
@@ -470,9 +470,9 @@ public class AI : MonoBehaviour
                 // Near our own goal, level 3 throws up to 90 degrees off straight left, toward the
                 // field's vertical middle.
                 if (chosenPlaceForProxbomb.y > 540) {
-                    angle -= UnityEngine.Random.value * 90;
-                } else {
                     angle += UnityEngine.Random.value * 90;
+                } else {
+                    angle -= UnityEngine.Random.value * 90;
                 }
                 dir = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0);
             } else {

@@ -49,7 +49,7 @@ public class Goal : MonoBehaviour {
 		
 		sprite.color = nativecolor;
 		
-		brightColor = Color.black;
+		brightColor = Color.white;
 		
 		displaycolor = (enemycolor + new Color(0.5f,0.5f,0.5f)) / 2;
 		

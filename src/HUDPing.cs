@@ -32,10 +32,14 @@ public class HUDPing : MonoBehaviour
 	{
 		for(;;)
 		{
-			// Shows the mean frame time of the window just ended, then clears the sums every
-			// frequency seconds, so they only cover the current window.
+			// Shows the mean frame time of the window just ended, green at 30 frames a second or
+			// more, yellow above 10 and red below, then clears the sums every frequency seconds,
+			// so they only cover the current window.
 			if (frames > 0)
+			{
 				sFPS = (1000f * frames / accum).ToString("F" + nbDecimal);
+				color = (accum / frames >= 30) ? Color.green : ((accum / frames > 10) ? Color.yellow : Color.red);
+			}
 			accum =0;
 			frames = 0;
 

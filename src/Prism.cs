@@ -143,9 +143,8 @@ public class Prism : MonoBehaviour
 						TrackBackToStartingPoint();
 				}
 
-				// totalAlpha scales the alpha every frame, so at values below 1 the faded alpha
-				// compounds and keeps dropping.
-				triangle.color = new Color(color.r, color.g, color.b, triangle.color.a * totalAlpha);
+				// totalAlpha scales the alpha the ray is drawn with, not the alpha it fades.
+				triangle.alphaScale = totalAlpha;
 
 
 				// Triangles anchored entirely in a side strip keep their tip inside x 92 to 1823.
@@ -171,7 +170,7 @@ public class Prism : MonoBehaviour
 						dividerTriangle.targetAlpha = (Random.value * (maxDividerAlpha - minDividerAlpha)) + minDividerAlpha;
 				}
 
-				dividerTriangle.color = new Color(color.r, color.g, color.b, dividerTriangle.color.a * totalAlpha);
+				dividerTriangle.alphaScale = totalAlpha;
 
 				if ((dividerTriangle.anchorVertices[0].x <= 100 && dividerTriangle.anchorVertices[1].x <= 100) || (dividerTriangle.anchorVertices[0].x >= 1800 && dividerTriangle.anchorVertices[1].x >= 1800))
 					dividerTriangle.SetRovingVertex(new Vector3(Mathf.Clamp(target.transform.position.x, 92, 1823), target.transform.position.y, 0));

@@ -20,6 +20,8 @@ public class ProxBomb : MonoBehaviour
 
 	private bool triggered;
 
+	private bool detonated;
+
 	private float armingTime = 1;
 	private float triggeredTime = .4f;	
 	
@@ -97,6 +99,11 @@ public class ProxBomb : MonoBehaviour
 
 	public void Detonate()
 	{
+		// Destroy only takes effect at the end of the frame, so a mine set off twice before then
+		// explodes once.
+		if (detonated)
+			return;
+		detonated = true;
 		GameObject newExplosion = Instantiate(explosionPrefab, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
 		
 		
@@ -114,7 +121,7 @@ public class ProxBomb : MonoBehaviour
 	{
 		// A Bomber sets the mine off only within 735/16.8 = 43.75 units, closer than the trigger
 		// range.
-		if (armed && other.name.StartsWith("Bomber") && Vector3.Distance(other.gameObject.transform.position, gameObject.transform.position) < 735f/16.8f) 
+		if (armed && !detonated && other.name.StartsWith("Bomber") && Vector3.Distance(other.gameObject.transform.position, gameObject.transform.position) < 735f/16.8f) 
 		{	
 			Detonate();
 			

@@ -24,7 +24,9 @@ public class TitleScene : MonoBehaviour
 				sceneManager.audio.music.loop = true;
 			}
 		}
-		countdown -= Time.deltaTime;
+		// The countdown to the switch only runs once the menu music has started.
+		if (countdown <= 0.75f)
+			countdown -= Time.deltaTime;
 		if (!switched && countdown < 0)
 		{
 			switched = true;

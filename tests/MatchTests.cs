@@ -196,6 +196,28 @@ public class MatchTests : Play
 	}
 
 	[Fact]
+	public void TheAIRunsBackForABallNearItsGoalPastAnItem()
+	{
+		// The AI draws its distances for the level picked when the arena loads, so Hard is picked first in the older scene.
+		Saved(("FullVersionUnlocked", "unlocked"));
+		Start("ailevel");
+		Run("press Down\nwait 40\npress Down\nwait 40\npress Space\nwait 120");
+		Choose(1);
+		Choose(2);
+		Run("wait 300");
+		Round.player2.myPickup = PickupType.Empty;
+		Round.player2.transform.position = new Vector3(900, 540, 0);
+		Round.player2.rigidbody.velocity = Vector3.zero;
+		Round.player1.transform.position = new Vector3(300, 900, 0);
+		GameObject ball = Round.player2.ball;
+		ball.transform.position = new Vector3(1650, 540, 0);
+		ball.rigidbody.velocity = Vector3.zero;
+		GameObject.FindGameObjectWithTag("pickup").transform.position = new Vector3(300, 300, 0);
+		Run("wait 20");
+		Assert.True(Round.player2.transform.position.x > 950);
+	}
+
+	[Fact]
 	public void FirstWinsAreRecordedOnlyOnAWin()
 	{
 		Start();

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,8 +8,8 @@ public class SceneTests : Play
 	[Fact]
 	public void TitlePlaysTheMenuMusicThenSwitchesToPlaying()
 	{
-		Start("title", 10);
-		Output();
+		Start("title", 90);
+		Assert.DoesNotContain("scene: playing", Output());
 		Run("press Space\nwait 90");
 		string output = Output();
 		Assert.Contains("sound: music (menu music)", output);
@@ -100,6 +101,7 @@ public class SceneTests : Play
 	{
 		Start();
 		Assert.Contains("label: 16.7 ms", Screen());
+		Assert.Equal(Color.green, GUI.color);
 	}
 
 	[Fact]
@@ -121,5 +123,10 @@ public class SceneTests : Play
 		Transform bomber = Round.player1.transform;
 		foreach (Triangle ray in GameObject.Find("Prism1").GetComponentsInChildren<Triangle>())
 			Assert.Equal(bomber.position, ray.GetComponent<MeshFilter>().mesh.vertices[2]);
+
+		// At half strength the rays are drawn at half their .2 to .45 alpha, and stay so.
+		Find<Prism>("Prism1").totalAlpha = .5f;
+		Run("wait 60");
+		Assert.InRange(GameObject.Find("Prism1").GetComponentsInChildren<Triangle>().Max(ray => ray.GetComponent<MeshFilter>().mesh.colors[0].a), .1f, .23f);
 	}
 }
