@@ -127,10 +127,11 @@ public class AI : MonoBehaviour
                 } else {
                     float distFromMe = Vector3.Distance(gameObject.transform.position, bomber.ball.transform.position);
                     float distFromEnemy = Vector3.Distance(bomber.enemy.transform.position, bomber.ball.transform.position);
+                    float ballDistFromMyGoal = Vector3.Distance(bomber.ball.transform.position, myGoalPos);
 
                     // Chase when the ball is near us or our goal, when holding a non-mine pickup,
                     // or, on level 3, when the enemy has the ball and it is nearer our goal than we are.
-                    if (Vector3.Distance(bomber.ball.transform.position, myGoalPos) < ballCloseToGoalDistance || distFromMe < ballCloseToMeDistance || (hasFullPickups() && !hasProxBomb()) || (isEnemyMoreClosestToBall && level == 3 && Vector3.Distance(bomber.ball.transform.position, myGoalPos) < Vector3.Distance(gameObject.transform.position, myGoalPos))) {
+                    if (ballDistFromMyGoal < ballCloseToGoalDistance || distFromMe < ballCloseToMeDistance || (hasFullPickups() && !hasProxBomb()) || (isEnemyMoreClosestToBall && level == 3 && ballDistFromMyGoal < Vector3.Distance(gameObject.transform.position, myGoalPos))) {
                         //CHASE DOWN BALL
                         Ball ball = bomber.ball.GetComponent<Ball>();
                         // No ball on the field yet: wait near the centre, with level 3 grabbing

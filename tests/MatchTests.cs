@@ -198,7 +198,8 @@ public class MatchTests : Play
 	[Fact]
 	public void TheAIRunsBackForABallNearItsGoalPastAnItem()
 	{
-		// The AI draws its distances for the level picked when the arena loads, so Hard is picked first in the older scene.
+		// The AI draws its distances for the level picked when the arena loads, so Hard is picked
+		// first in the older scene.
 		Saved(("FullVersionUnlocked", "unlocked"));
 		Start("ailevel");
 		Run("press Down\nwait 40\npress Down\nwait 40\npress Space\nwait 120");
